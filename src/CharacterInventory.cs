@@ -1,11 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-/// <summary>
-/// Called after every add or remove, with the inventory that changed.
-/// </summary>
-public delegate void InventoryChangeListener(CharacterInventory sender);
-
 //small struct for defining the loadout of a character in unity
 [System.Serializable]
 public class ItemCount {

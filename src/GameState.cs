@@ -80,6 +80,15 @@ public class GameState : MonoBehaviour
 		SetState(CurrentGameState.Intro);
 	}
 
+	void Update ()
+	{
+		// Escape pauses the game while it is played; the Paused screen's Resume goes back.
+		if (currentState == CurrentGameState.Playing && Input.GetKeyDown(KeyCode.Escape))
+		{
+			SetState(CurrentGameState.Paused);
+		}
+	}
+
 	void SetPaused(bool paused)
 	{
 		if (paused)

@@ -368,6 +368,7 @@ public class Player : CharacterControllerBase
     public override void NotifyCharacterDied()
     {
         SetPlayerMessage("DIED", "SPACE to respawn.", GetInstanceID());
+        GameState.Instance().SetState(GameState.CurrentGameState.GameOver);
     }
 
     void Respawn()
@@ -376,5 +377,11 @@ public class Player : CharacterControllerBase
         // Moved before Resurrect so the character comes back at the spawn point.
         myCharacter.Resurrect();
         DisablePlayerMessage(GetInstanceID());
+        // The HUD is told of the health restored, as it is of a hit.
+        if(healthChangedDelegate != null)
+        {
+            healthChangedDelegate(myCharacter);
+        }
+        GameState.Instance().SetState(GameState.CurrentGameState.Playing);
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public class UIScreenManager : MonoBehaviour 
 {
@@ -49,29 +50,36 @@ public class UIScreenManager : MonoBehaviour
 
     public void OnClick_Intro_Start()
 	{
+		GameState.Instance().SetState(GameState.CurrentGameState.Playing);
 	}
 
 	public void OnClick_GameOver_Restart()
 	{
+		// The first scene is the active one, as the others are loaded into it; it loads them anew.
+		SceneManager.LoadScene(SceneManager.GetActiveScene().name);
 	}
 
 	public void OnClick_Pause_Quit()
 	{
 		Debug.Log("Pause->Quit");
+		GameState.Instance().DoQuit();
 	}
 
 	public void OnClick_Intro_Quit()
 	{
 		Debug.Log("Intro->Quit");
+		GameState.Instance().DoQuit();
 	}
 
 	public void OnClick_GameOver_Quit()
 	{
 		Debug.Log("GameOver->Quit");
+		GameState.Instance().DoQuit();
 	}
 
 	public void OnClick_Resume()
 	{
+		GameState.Instance().SetState(GameState.CurrentGameState.Playing);
 	}
 
 	// END button event listeners
