@@ -25,7 +25,7 @@ public static class Scenes
 		}
 	}
 
-	static GameObject Make(string name, GameObject parent, Vector3 localPosition, params Type[] components)
+	public static GameObject Make(string name, GameObject parent, Vector3 localPosition, params Type[] components)
 	{
 		GameObject g = new GameObject(name, components);
 		g.transform.SetParent(parent ? parent.transform : null, false);
@@ -33,14 +33,14 @@ public static class Scenes
 		return g;
 	}
 
-	static GameObject Label(string name, GameObject parent, string text, params Type[] components)
+	public static GameObject Label(string name, GameObject parent, string text, params Type[] components)
 	{
 		GameObject g = Make(name, parent, Vector3.zero, components);
 		g.AddComponent<Text>().text = text;
 		return g;
 	}
 
-	static void BuildUI()
+	public static void BuildUI()
 	{
 		GameObject root = new GameObject("UI", typeof(UIScreenManager));
 		MakeScreen(root, "Intro", GameState.CurrentGameState.Intro, "OnClick_Intro_Start", "OnClick_Intro_Quit");
@@ -78,6 +78,28 @@ public static class Scenes
 
 	static void BuildWorld()
 	{
+		MakeItems();
+		MakePlayer(new Vector3(0, 0, -2));
+		MakeCamera();
+		Make("Spawner", null, new Vector3(8, 0, 8), typeof(CharacterSpawner)).GetComponent<CharacterSpawner>().characterPrefab = MakeEnemyPrefab();
+
+		GameObject npc = MakeCharacter("Townsperson", null, new Vector3(-8, 0, 0), typeof(NPC));
+		npc.transform.rotation = Quaternion.Euler(0, 90, 0);
+		npc.GetComponent<CharacterInventory>().editorDefinedItems = new[] { new ItemCount { itemID = "bow", count = 1 } };
+		npc.GetComponent<NPC>().desiredItems = new[] { new ItemCount { itemID = "coin", count = 2 } };
+
+		MakeSign("Signpost", new Vector3(0, 0, -10));
+		Make("HueCube", null, new Vector3(4, 0, -4), typeof(HueCube), typeof(DoColorShift));
+		CoinPickup(new Vector3(3, 0, -2));
+		CoinPickup(new Vector3(-3, 0, 3));
+		CoinPickup(new Vector3(5, 0, -5));
+	}
+
+	/// <summary>
+	/// The item definitions: a coin that lies about as a pickup, and a bow that shoots arrows.
+	/// </summary>
+	public static ItemDefinitions MakeItems()
+	{
 		GameObject coinIcon = Label("CoinIcon", null, "Coin").MakePrefab();
 		Make("icon", coinIcon, Vector3.zero);
 		GameObject bowIcon = Label("BowIcon", null, "Bow").MakePrefab();
@@ -99,8 +121,12 @@ public static class Scenes
 			new ItemDefinition { itemID = "coin", readableName = "Coin", spawnPrefab = CoinPickup(Vector3.zero).MakePrefab(), UIPrefab = coinIcon },
 			new ItemDefinition { itemID = "bow", readableName = "Bow", weaponPrefab = bow.gameObject, UIPrefab = bowIcon }
 		};
+		return definitions;
+	}
 
-		GameObject player = MakeCharacter("Player", null, Vector3.zero, typeof(Player));
+	public static Player MakePlayer(Vector3 position)
+	{
+		GameObject player = MakeCharacter("Player", null, position, typeof(Player));
 		player.layer = LayerIDs.LAYER_PLAYER;
 		player.GetComponent<Player>().character = player.GetComponent<Character>();
 		player.GetComponent<Player>().targetMarkerPrefab = new GameObject("TargetMarker").MakePrefab();
@@ -109,12 +135,23 @@ public static class Scenes
 		trigger.layer = LayerIDs.LAYER_PICKUP_TRIGGERS;
 		trigger.GetComponent<SphereCollider>().isTrigger = true;
 		trigger.GetComponent<SphereCollider>().radius = 3;
+		return player.GetComponent<Player>();
+	}
 
-		// The camera looks straight down from above the player, so the screen's centre is the player.
+	/// <summary>
+	/// The main camera looks straight down from above the player, so the screen's centre is the
+	/// player.
+	/// </summary>
+	public static FollowObject MakeCamera()
+	{
 		GameObject rig = Make("CameraRig", null, Vector3.zero, typeof(FollowObject));
 		rig.GetComponent<FollowObject>().targetName = "Player";
 		Make("Main Camera", rig, new Vector3(0, 15, 0), typeof(Camera)).transform.localRotation = Quaternion.Euler(90, 0, 0);
+		return rig.GetComponent<FollowObject>();
+	}
 
+	public static Character MakeEnemyPrefab()
+	{
 		GameObject enemy = MakeCharacter("Enemy", null, Vector3.zero, typeof(Enemy), typeof(AudioSource)).MakePrefab();
 		enemy.layer = LayerIDs.LAYER_ENEMIES;
 		enemy.GetComponent<Character>().walkSpeed = 5;
@@ -124,24 +161,18 @@ public static class Scenes
 		ai.numDropItemsMax = 3;
 		ai.attackDistance = 1;
 		ai.attackSound = new AudioClip { name = "attack" };
-		Make("Spawner", null, new Vector3(8, 0, 8), typeof(CharacterSpawner)).GetComponent<CharacterSpawner>().characterPrefab = enemy.GetComponent<Character>();
-
-		GameObject npc = MakeCharacter("Townsperson", null, new Vector3(-8, 0, 0), typeof(NPC));
-		npc.transform.rotation = Quaternion.Euler(0, 90, 0);
-		npc.GetComponent<CharacterInventory>().editorDefinedItems = new[] { new ItemCount { itemID = "bow", count = 1 } };
-		npc.GetComponent<NPC>().desiredItems = new[] { new ItemCount { itemID = "coin", count = 2 } };
-
-		GameObject sign = Make("Signpost", null, new Vector3(0, 0, -8), typeof(SphereCollider), typeof(InteractableTest));
-		sign.layer = LayerIDs.LAYER_PICKUP_TRIGGERS;
-		sign.GetComponent<SphereCollider>().isTrigger = true;
-
-		Make("HueCube", null, new Vector3(4, 0, -4), typeof(HueCube), typeof(DoColorShift));
-		CoinPickup(new Vector3(3, 0, 0));
-		CoinPickup(new Vector3(-3, 0, 3));
-		CoinPickup(new Vector3(5, 0, -3));
+		return enemy.GetComponent<Character>();
 	}
 
-	static GameObject MakeCharacter(string name, GameObject parent, Vector3 position, params Type[] controller)
+	public static InteractableTest MakeSign(string name, Vector3 position)
+	{
+		GameObject sign = Make(name, null, position, typeof(SphereCollider), typeof(InteractableTest));
+		sign.layer = LayerIDs.LAYER_PICKUP_TRIGGERS;
+		sign.GetComponent<SphereCollider>().isTrigger = true;
+		return sign.GetComponent<InteractableTest>();
+	}
+
+	public static GameObject MakeCharacter(string name, GameObject parent, Vector3 position, params Type[] controller)
 	{
 		GameObject g = Make(name, parent, position, typeof(Character), typeof(CharacterInventory));
 		foreach (Type t in controller)
@@ -153,7 +184,7 @@ public static class Scenes
 		return g;
 	}
 
-	static GameObject CoinPickup(Vector3 position)
+	public static GameObject CoinPickup(Vector3 position)
 	{
 		GameObject coin = Make("CoinPickup", null, position, typeof(SphereCollider), typeof(Rigidbody), typeof(ItemPickup));
 		coin.layer = LayerIDs.LAYER_PICKUPS;

@@ -91,8 +91,11 @@ public class Character : MonoBehaviour
     }
 
     public bool ReachedGoal() {
-        // This distance includes height, even though UpdateMove ignores y when steering.
-        return (goalPosition - transform.position).magnitude < GOAL_DIST_MAX;
+        // Height is left out, as UpdateMove ignores y when steering: a goal clicked on the aim
+        // plane above the ground is reached too.
+        Vector3 toGoal = goalPosition - transform.position;
+        toGoal.y = 0;
+        return toGoal.magnitude < GOAL_DIST_MAX;
     }
 
     //returns a direction that the character is aiming (for player to decide where to attack, for enemies its forward)
