@@ -40,6 +40,7 @@ public class GameTests
 		Vector3 before = player.position;
 		Play.Hold(KeyCode.D, 1);
 		Assert.Equal(before, player.position);
+		Assert.False(float.IsNaN(player.rotation.w));
 
 		UIScreenManager.Instance().OnClick_Resume();
 		Assert.Equal(GameState.CurrentGameState.Playing, State());
