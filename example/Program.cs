@@ -108,7 +108,8 @@ static class Program
 		string[] screens = UnityEngine.Object.FindObjectsOfType<UI_Screen>().Select(s => s.name).ToArray();
 		Console.WriteLine("[{0:0.00}s] {1}, screens: {2}", Time.time, GameState.Instance() ? GameState.Instance().GetState().ToString() : "loading",
 			screens.Length > 0 ? string.Join(", ", screens) : "none");
-		foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.text != string.Empty))
+		Text[] texts = UIScreenManager.Instance() ? UIScreenManager.Instance().GetComponentsInChildren<Text>(false) : new Text[0];
+		foreach (Text text in texts.Where(t => t.text != string.Empty))
 		{
 			Console.WriteLine("  {0}: {1}", text.name, text.text.Replace("\n", " "));
 		}
