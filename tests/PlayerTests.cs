@@ -104,12 +104,14 @@ public class PlayerTests
 		{
 			Engine.RunFrame();
 		}
+		Vector3 stuck = arrow.transform.localPosition;
 		Engine.RunSeconds(0.2f);
 		Assert.Equal(2, first.GetHealth());
 		Assert.True(first.transform.position.x > 5.5f);
 		Engine.RunSeconds(1);
 		Assert.Equal(3, second.GetHealth());
 		Assert.Same(first.transform, arrow.transform.parent);
+		Assert.Equal(stuck, arrow.transform.localPosition);
 		Engine.RunSeconds(2);
 		Assert.False(arrow);
 

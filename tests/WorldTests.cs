@@ -64,12 +64,19 @@ public class WorldTests
 
 		Vector3 near = enemy.transform.position + new Vector3(Enemy.MAX_CHASE_DIST * 0.85f, 0, 0);
 		player.transform.position = near;
-		string log = Play.Log(() => Engine.RunSeconds(6));
+		string log = Play.Log(() => {
+			for (int i = 0; i < 600 && player.character.GetHealth() == 3; i++)
+			{
+				Engine.RunFrame();
+			}
+		});
 		Assert.Contains("(sound: attack)", log);
-		Assert.True(player.character.GetHealth() < 3);
+		Assert.Equal(2, player.character.GetHealth());
 
+		Vector3 chased = enemy.GoalPos();
 		player.transform.position = near + new Vector3(20, 0, 0);
 		Engine.RunSeconds(1.5f);
+		Assert.NotEqual(chased, enemy.GoalPos());
 		Assert.InRange((enemy.GoalPos() - spawner.position).magnitude, 0, 10);
 
 		player.transform.position = enemy.transform.position + Vector3.right;
