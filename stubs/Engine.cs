@@ -39,10 +39,6 @@ namespace UnityEngine
 		/// </summary>
 		public static void Start(string firstScene)
 		{
-			foreach (GameObject g in objects.ToList())
-			{
-				DestroyNow(g);
-			}
 			coroutines.Clear();
 			destroys.Clear();
 			loads.Clear();

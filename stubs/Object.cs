@@ -30,7 +30,7 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
+			GameObject source = Root(original);
 			return Instantiate(original, source.transform.position, source.transform.rotation);
 		}
 
@@ -40,7 +40,7 @@ namespace UnityEngine
 		/// </summary>
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
-			GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
+			GameObject source = Root(original);
 			var copies = new Dictionary<Object, Object>();
 			GameObject copy = CopyTree(source, null, copies);
 			foreach (KeyValuePair<Object, Object> pair in copies.Where(p => p.Key is Component))
@@ -52,6 +52,11 @@ namespace UnityEngine
 			copy.transform.rotation = rotation;
 			Engine.Awaken(copy);
 			return (T)copies[original];
+		}
+
+		static GameObject Root(Object original)
+		{
+			return original as GameObject ?? ((Component)original).gameObject;
 		}
 
 		static GameObject CopyTree(GameObject source, Transform parent, Dictionary<Object, Object> copies)

@@ -56,7 +56,7 @@ namespace UnityEngine
 	public static class Physics
 	{
 		static readonly HashSet<Tuple<int, int>> ignoredLayers = new HashSet<Tuple<int, int>>();
-		internal static readonly Dictionary<Tuple<int, int>, Collider[]> contacts = new Dictionary<Tuple<int, int>, Collider[]>();
+		internal static Dictionary<Tuple<int, int>, Collider[]> contacts = new Dictionary<Tuple<int, int>, Collider[]>();
 		static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
 
 		/// <summary>
@@ -64,7 +64,7 @@ namespace UnityEngine
 		/// </summary>
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
 		{
-			Tuple<int, int> pair = Tuple.Create(Math.Min(layer1, layer2), Math.Max(layer1, layer2));
+			Tuple<int, int> pair = LayerPair(layer1, layer2);
 			if (ignore)
 			{
 				ignoredLayers.Add(pair);
@@ -99,18 +99,17 @@ namespace UnityEngine
 				{
 					Collider a = colliders[i], b = colliders[j];
 					if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject
-						&& !ignoredLayers.Contains(Tuple.Create(Math.Min(a.gameObject.layer, b.gameObject.layer), Math.Max(a.gameObject.layer, b.gameObject.layer)))
+						&& !ignoredLayers.Contains(LayerPair(a.gameObject.layer, b.gameObject.layer))
 						&& Overlap(a, b))
 					{
 						touching[Tuple.Create(a.GetInstanceID(), b.GetInstanceID())] = new[] { a, b };
 					}
 				}
 			}
-			Dictionary<Tuple<int, int>, Collider[]> before = contacts.ToDictionary(p => p.Key, p => p.Value);
-			contacts.Clear();
+			Dictionary<Tuple<int, int>, Collider[]> before = contacts;
+			contacts = touching;
 			foreach (KeyValuePair<Tuple<int, int>, Collider[]> pair in touching)
 			{
-				contacts[pair.Key] = pair.Value;
 				if (!before.ContainsKey(pair.Key))
 				{
 					Send("OnTriggerEnter", pair.Value);
@@ -120,6 +119,11 @@ namespace UnityEngine
 			{
 				Send("OnTriggerExit", pair.Value);
 			}
+		}
+
+		static Tuple<int, int> LayerPair(int layer1, int layer2)
+		{
+			return Tuple.Create(Math.Min(layer1, layer2), Math.Max(layer1, layer2));
 		}
 
 		static void Send(string message, Collider[] pair)
