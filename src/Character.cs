@@ -359,6 +359,10 @@ public class Character : MonoBehaviour
     }
 
     public void SetWeapon(Weapon weapon) {
+        // The weapon held before is destroyed, so only the equipped one stays on the character.
+        if(myWeapon && myWeapon != weapon) {
+            Destroy(myWeapon.gameObject);
+        }
         myWeapon = weapon;
         if(weapon) {
             // The weapon is attached at the character's origin with no local rotation.

@@ -17,9 +17,8 @@ public class UI_PlayerMessage : MonoBehaviour
 
 
 	// Use this for initialization
-	void Start () 
+	void Awake () 
 	{
-		// Start can run after PlayerAssigned, so a message set earlier would be cleared here.
 		textObj.text = string.Empty;
 	}
 	

@@ -116,6 +116,7 @@ public class PlayerTests
 		Assert.False(arrow);
 
 		Play.Hold(KeyCode.B, 0);
+		Assert.Same(character.myWeapon, character.GetComponentsInChildren<Weapon>(true).Single());
 		character.RemoveItem("bow");
 		Assert.True(character.myWeapon);
 		character.RemoveItem("bow");

@@ -28,7 +28,10 @@ public class WorldTests
 	{
 		CharacterSpawner spawner = null;
 		Load(() => {
-			spawner = Scenes.Make("Spawner", null, Vector3.zero, typeof(CharacterSpawner)).GetComponent<CharacterSpawner>();
+			// Under a parent that is moved and turned, the spawner stands at the world's origin.
+			GameObject parent = Scenes.Make("Spawners", null, new Vector3(5, 0, 0));
+			parent.transform.rotation = Quaternion.Euler(0, 90, 0);
+			spawner = Scenes.Make("Spawner", parent, new Vector3(0, 0, -5), typeof(CharacterSpawner)).GetComponent<CharacterSpawner>();
 			spawner.characterPrefab = Scenes.MakeEnemyPrefab();
 			spawner.respawnDelaySeconds = 8;
 		});
@@ -38,6 +41,7 @@ public class WorldTests
 		Engine.RunSeconds(5);
 		Character first = Enemies().Single();
 		Assert.Same(spawner, first.mySpawner);
+		Assert.InRange((first.transform.position - spawner.transform.position).magnitude, 0, 2);
 		Engine.RunSeconds(14);
 		Assert.Same(first, Enemies().Single());
 		first.TakeDamage(new Character.DamageInfo { damage = 3 });
