@@ -249,7 +249,7 @@ public class Character : MonoBehaviour
         transform.Rotate(new Vector3(-90, 0, 0));
         goalPosition = transform.position;
 
-        SendDeathNofication(); //Let the character controller know they got killed - some enemies need to react to this
+        SendDeathNotification(); //Let the character controller know they got killed - some enemies need to react to this
 
         DropInventory();
         
@@ -308,7 +308,7 @@ public class Character : MonoBehaviour
         }
     }
 
-    private void SendDeathNofication () { //Let the character controller know they got killed - some enemies need to react to this
+    private void SendDeathNotification () { //Let the character controller know they got killed - some enemies need to react to this
         if(myController) {
             myController.NotifyCharacterDied();
         }

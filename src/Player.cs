@@ -303,7 +303,7 @@ public class Player : CharacterControllerBase
             if (!IsNullOrDestroyed(obj))
             {
                 obj.ActivatePotentialInteraction(this);
-                PlaceTargetMarket(obj.InteractionOrigin() + Vector3.up * 1.5f);
+                PlaceTargetMarker(obj.InteractionOrigin() + Vector3.up * 1.5f);
             }
             else
             {
@@ -346,7 +346,7 @@ public class Player : CharacterControllerBase
         }
     }
 
-    public void PlaceTargetMarket(Vector3 position)
+    public void PlaceTargetMarker(Vector3 position)
     {
         targetMarker.transform.position = position;
         targetMarker.SetActive(true);
