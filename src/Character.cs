@@ -290,7 +290,7 @@ public class Character : MonoBehaviour
                 // Items without a spawn prefab stay in the inventory.
                 if(idef.spawnPrefab) {
                     for(int j = 0; j < count; j++ ) {
-                        GameObject mySpawn = (GameObject) Instantiate(idef.spawnPrefab, transform.position + Vector3.up * 0.5f, Quaternion.identity);
+                        GameObject mySpawn = Instantiate(idef.spawnPrefab, transform.position + Vector3.up * 0.5f, Quaternion.identity);
 
                         if(mySpawn.GetComponent<Rigidbody>()) {
                             Vector3 kickVelocity =  UnityEngine.Random.onUnitSphere;

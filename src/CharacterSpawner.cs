@@ -46,7 +46,7 @@ public class CharacterSpawner : MonoBehaviour
 
 	void DoSpawn()
 	{
-		spawnedInstance = ((GameObject)Instantiate(characterPrefab.gameObject, transform.position, Quaternion.identity)).GetComponent<Character>();
+		spawnedInstance = Instantiate(characterPrefab.gameObject, transform.position, Quaternion.identity).GetComponent<Character>();
         spawnedInstance.SetSpawner(this);
 	}
   

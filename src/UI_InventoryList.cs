@@ -77,14 +77,14 @@ public class UI_InventoryList : MonoBehaviour
 
     GameObject SpawnItemIconInstance(ItemDefinition itemDef)
     {
-        return (GameObject)Instantiate(itemDef.UIPrefab);
+        return Instantiate(itemDef.UIPrefab);
     }
 
     void SetupIcon(int slot, GameObject iconInstance, int itemCount)
     {
         if (inventoryIcons[slot] == null)
         {
-            inventoryIcons[slot] = (GameObject)Instantiate(inventoryEntryPrefab);
+            inventoryIcons[slot] = Instantiate(inventoryEntryPrefab);
             inventoryIcons[slot].transform.SetParent(itemListParent, false);
         }
 

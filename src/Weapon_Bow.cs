@@ -54,7 +54,7 @@ public class Weapon_Bow : Weapon
         // stable roll.
         Quaternion rotationDir = Quaternion.LookRotation(myOwner.GetAimDirection(), Vector3.up);
 
-		GameObject arrow = (GameObject)GameObject.Instantiate (arrowPrefab, weaponModel.transform.position, rotationDir);
+		GameObject arrow = GameObject.Instantiate (arrowPrefab, weaponModel.transform.position, rotationDir);
 		Arrow arr = arrow.GetComponent<Arrow> ();
 		arr.Fire (myOwner);
 	}

@@ -24,7 +24,7 @@ namespace ProBuilder2.Examples {
 			for (int i = 0; i < len; i++)
 			{
 				// pick some arbitrary colors.
-				rangeColors[i] = HSVtoRGB((float)i/(float)len * 360f, 1f, 1f);
+				rangeColors[i] = HSVtoRGB((float)i/len * 360f, 1f, 1f);
 			}
 
 			/**
