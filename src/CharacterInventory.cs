@@ -61,11 +61,11 @@ public class CharacterInventory : MonoBehaviour
     		return;
     	}
 
-		int add = 1;
+		int count = 1;
     	if(itemCounts.ContainsKey(itemID)) {
-    		add += itemCounts[itemID];
+    		count += itemCounts[itemID];
     	}
-    	itemCounts[itemID] = add;
+    	itemCounts[itemID] = count;
 
     	if(OnInventoryChanged != null) {
     		OnInventoryChanged(this);
@@ -75,12 +75,12 @@ public class CharacterInventory : MonoBehaviour
     }
 
     public void RemoveItem(string itemID) {
-        int add = 0;
+        int count = 0;
         if(itemCounts.ContainsKey(itemID)) {
-            add += itemCounts[itemID];
+            count += itemCounts[itemID];
         }
         // An absent item becomes -1 and is then removed, so only the notification has an effect.
-        itemCounts[itemID] = add - 1;
+        itemCounts[itemID] = count - 1;
 
         if(itemCounts[itemID] <= 0) {
             itemCounts.Remove(itemID);

@@ -105,8 +105,6 @@ public class Player : CharacterControllerBase
     
 	public void HandleJoystickMovement()
 	{
-		Vector3 moveDir = Vector3.zero;
-
 		float x = Input.GetAxisRaw("Horizontal");
 		float y = Input.GetAxisRaw("Vertical");
 

@@ -25,8 +25,7 @@ public class UI_LabelUpdater : MonoBehaviour
 			if (!string.IsNullOrEmpty(defaultString))
 			{
 				// defaultString is a format string, for example "Score: {0}".
-				string updatedString = string.Format(defaultString, value);
-				myLabel.text = updatedString;                
+				myLabel.text = string.Format(defaultString, value);
 			}
 			else
 			{
